@@ -6,8 +6,7 @@ namespace Velneto.RISr2.Peripherals
     internal static class AudioDeviceFactory
     {
         /// <summary>
-        /// Returns null for any value not listed below, including PHILIPS_LFH3000, which has its
-        /// own class here but no case, so callers must handle a null device.
+        /// Returns null for any value not listed below, so callers must handle a null device.
         /// </summary>
         internal static IAudioDevice GetAudioDevice(AudioDevice audioDevice)
         {
@@ -37,6 +36,9 @@ namespace Velneto.RISr2.Peripherals
                     break;
                 case AudioDevice.PHILIPS_LFH3500:
                     result = new AudioDevice_PHILIPS_LFH3500();
+                    break;
+                case AudioDevice.PHILIPS_LFH3000:
+                    result = new AudioDevice_PHILIPS_LFH3000();
                     break;
                 case AudioDevice.Nuance_PowerMic:
                     result = new AudioDevice_Nuance_PowerMic();

@@ -29,7 +29,7 @@ namespace Velneto.RISr2.Peripherals
         public SmXAudioControlDeviceEvent
             GetAudioDeviceEvent(SmXAudioControlDeviceEvent audioEvent)
         {
-            // Events pass through unmapped; this class is never built by AudioDeviceFactory.
+            // Events pass through unmapped.
             return audioEvent;
         }
     }

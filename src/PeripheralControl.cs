@@ -413,8 +413,8 @@ namespace Velneto.RISr2.Peripherals
 
         /// <summary>
         /// Dispatches a raw device event code. Unknown codes are ignored. Transport actions run
-        /// only while a recorder is assigned, but the toggle and function events fire even without
-        /// one.
+        /// only while a recorder is assigned, but the toggle, function, insert and letter-end events
+        /// fire even without one.
         /// </summary>
         protected void monitorMikeEvents(int mLParam)
         {
@@ -479,14 +479,22 @@ namespace Velneto.RISr2.Peripherals
                         recordReleased();
                     break;
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMPC_INSERT_PRESSED:                        //Insert Pressed - 
+                    if (OnInsert_Pressed != null)
+                        OnInsert_Pressed(this, EventArgs.Empty);
                     if (_DictInterface != null)
                         insertPressed();
                     break;
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMPC_INSERT_RELEASED:                        //Insert Released - 
+                    if (OnInsert_Released != null)
+                        OnInsert_Released(this, EventArgs.Empty);
                     break;
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMPC_LETTEREND_PRESSED:                        // Letter End Pressed - 
+                    if (OnEol_Pressed != null)
+                        OnEol_Pressed(this, EventArgs.Empty);
                     break;
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMPC_LETTEREND_RELEASED:                        // Letter End Released - 
+                    if (OnEol_Released != null)
+                        OnEol_Released(this, EventArgs.Empty);
                     break;
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMPC_FRWD_PRESSED:                        //Rewind Pressed
                     if (_DictInterface != null)
@@ -964,7 +972,7 @@ namespace Velneto.RISr2.Peripherals
        
         /// <summary>
         /// Insert only switches between insert and overwrite mode, and only while not recording.
-        /// The release event is ignored.
+        /// The release only raises OnInsert_Released.
         /// </summary>
         private void insertPressed()
         {

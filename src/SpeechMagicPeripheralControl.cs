@@ -38,6 +38,25 @@ namespace Velneto.RISr2.Peripherals
 		}
 
         /// <summary>
+        /// Takes the SpeechMagic object, answers its device events, and builds the user's speech
+        /// mike and foot pedal from their models; a model that is not set gives null.
+        /// </summary>
+        private void Initialize()
+        {
+            mSmAudio = (SmAudioClass)SmAudioProvider.Instance.SmAudio;
+            mSmAudio.ControlDevice += mSmAudio_ControlDevice;
+            mUserSpeechMike = GetUserAudioDevice(UserPreferenceContainer.getInstance().SpeechMikeModel);
+            mUserFootPedal = GetUserAudioDevice(UserPreferenceContainer.getInstance().FootPedalModel);
+        }
+
+        private static IAudioDevice GetUserAudioDevice(string model)
+        {
+            if (string.IsNullOrEmpty(model))
+                return null;
+            return AudioDeviceFactory.GetAudioDevice((AudioDevice)System.Enum.Parse(typeof(AudioDevice), model));
+        }
+
+        /// <summary>
         /// When called off the UI thread, this only queues itself with BeginInvoke and returns
         /// before the device is activated.
         /// </summary>
@@ -67,6 +86,15 @@ namespace Velneto.RISr2.Peripherals
             Velneto.RISr2.Logging.Logger.Log(101964m);
             mSmAudio.DeactivateControlDevice();
             ledRecordState = LED_STATE.STATE_STOP;
+        }
+
+        /// <summary>
+        /// Stops responding to mike and switch events.
+        /// </summary>
+        public override void close()
+        {
+            Velneto.RISr2.Logging.Logger.Log(101965m);
+            mSmAudio.ControlDevice -= mSmAudio_ControlDevice;
         }
 
 		/// <summary>

@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using System.Text;
 
-using Velneto.RISr2.Common.Exceptions;
-
 namespace Velneto.RISr2.Peripherals
 {
 	/// <summary>
