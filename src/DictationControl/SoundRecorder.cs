@@ -141,7 +141,6 @@ namespace Velneto.RISr2.DictationControl
         /// </summary>
         public void stop()
         {
-            advance();
             if (_RecordingSystem != null)
                 _RecordingSystem.stop();
             else
