@@ -36,7 +36,7 @@ namespace Velneto.RISr2.Peripherals
             // remapped again to Backward within the same call.
             switch (audioEvent)
             {
-                case  SmXAudioControlDeviceEvent.smacde_Button_Forward_Pressed:
+                case  SmXAudioControlDeviceEvent.smacde_Button_Backward_Pressed:
                     deviceEvent = SmXAudioControlDeviceEvent.smacde_Button_Forward_Pressed;
                     break;
                 case SmXAudioControlDeviceEvent.smacde_Button_float_Pressed:

@@ -420,12 +420,11 @@ namespace Velneto.RISr2.Peripherals
         {
             switch (mLParam)
             {
-                // This path raises OnPlay_Pressed here, and playPressed raises it again, so
-                // subscribers see it twice for this event. The event argument is null here and
-                // EventArgs.Empty elsewhere.
+                // Without a recorder this path raises OnPlay_Pressed itself; with one,
+                // playPressed raises it.
                 case (int)MIKE_EVENTS.MCICTRL_CMD_SMC_PLAY_SELECTED:
-                    if (OnPlay_Pressed != null)
-                        OnPlay_Pressed(this, null);
+                    if (OnPlay_Pressed != null && _DictInterface == null)
+                        OnPlay_Pressed(this, EventArgs.Empty);
                     if (_DictInterface != null)
                         playPressed();
                     break;

@@ -258,6 +258,8 @@ namespace Velneto.RISr2.Peripherals
                             // Each SetLED call sets one LED. Later calls in the same case do not
                             // undo earlier ones.
                             mSmAudio.SetLED((int)SMC_LEDS.MCIICTRL_SMC_RED_LED, SmXLEDColor.led_color_off, SmXLEDBlinkFrequency.blink_100);
+                            mSmAudio.SetLED((int)SMC_LEDS.MCIICTRL_SMC_GREEN_LED, SmXLEDColor.led_color_off, SmXLEDBlinkFrequency.blink_100);
+                            mSmAudio.SetLED((int)SMC_LEDS.MCIICTRL_SMC_GREENB_LED, SmXLEDColor.led_color_off, SmXLEDBlinkFrequency.blink_100);
                         }
 						break;
 

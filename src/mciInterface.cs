@@ -274,13 +274,15 @@ namespace Velneto.RISr2.Peripherals
 			// Device type only. No element or alias is given, so only MCI_OPEN_TYPE and
 			// MCI_OPEN_SHAREABLE are sent.
 			mciOpenParms.lpstrDeviceType = "DictCtrl";
+			mciOpenParms.wDeviceID = 0;
 			long error = mciSendCommand(0,
 									   MCI_OPEN,
                                        (int)MCI_OPEN_FLAGS.MCI_OPEN_SHAREABLE | (int)MCI_OPEN_FLAGS.MCI_OPEN_TYPE, 
 									   ref mciOpenParms);
 
-			// Read back even when the open failed, so on error deviceID holds whatever wDeviceID
-			// contains. The count below is still incremented for it.
+			// Read back even when the open failed. wDeviceID was cleared before the call, so on
+			// error deviceID is 0, not an ID an earlier open left in the shared struct. The count
+			// below is still incremented for it.
 			aMike.deviceID = mciOpenParms.wDeviceID;
 
 			//Let's book keep the number of apps using the same ID

@@ -145,6 +145,8 @@ namespace Peripherals.Tests
             Assert.Equal(SeekDirection.None, mRecorder.seekDirection);
             Press(Ev.smacde_Button_float_Pressed);
             Assert.Equal(SeekDirection.Backwards, mRecorder.seekDirection);
+            Press(Ev.smacde_Button_Backward_Pressed);
+            Assert.Equal(SeekDirection.Forward, mRecorder.seekDirection);
         }
 
         [Fact]
@@ -162,6 +164,8 @@ namespace Peripherals.Tests
             Assert.Equal(new KeyValuePair<SmXLEDColor, SmXLEDBlinkFrequency>(SmXLEDColor.led_color_red, SmXLEDBlinkFrequency.blink_repeat),
                 Led(SMC_LEDS.MCIICTRL_SMC_GREEN_LED));
             Press(Ev.event_MCI_StopButtonClicked);
+            Assert.Equal(new KeyValuePair<SmXLEDColor, SmXLEDBlinkFrequency>(SmXLEDColor.led_color_off, SmXLEDBlinkFrequency.blink_100),
+                Led(SMC_LEDS.MCIICTRL_SMC_GREEN_LED));
 
             mControl.confirmRecord = true;
             Press(Ev.event_MCI_RecordButtonClicked);
@@ -193,12 +197,12 @@ namespace Peripherals.Tests
         }
 
         [Fact]
-        public void FunctionInsertAndLetterEndButtonsRaiseTheirEvents()
+        public void PlayFunctionInsertAndLetterEndButtonsRaiseTheirEventsOnce()
         {
             var raised = new List<string>();
             EventHandler handler(string name) => (sender, e) => { Assert.Same(mControl, sender); raised.Add(name); };
             var handlers = new Dictionary<string, EventHandler>();
-            foreach (var name in new[] { "F1", "F2", "F3", "F4", "Ins", "InsUp", "Eol", "EolUp" })
+            foreach (var name in new[] { "F1", "F2", "F3", "F4", "Ins", "InsUp", "Eol", "EolUp", "Play" })
                 handlers[name] = handler(name);
             PeripheralControl.OnFunction1_Pressed += handlers["F1"];
             PeripheralControl.OnFunction2_Pressed += handlers["F2"];
@@ -208,6 +212,7 @@ namespace Peripherals.Tests
             PeripheralControl.OnInsert_Released += handlers["InsUp"];
             PeripheralControl.OnEol_Pressed += handlers["Eol"];
             PeripheralControl.OnEol_Released += handlers["EolUp"];
+            PeripheralControl.OnPlay_Pressed += handlers["Play"];
             try
             {
                 Start();
@@ -217,7 +222,8 @@ namespace Peripherals.Tests
                 Press(Ev.event_MCI_Auxiliary4FastFwdReleased);
                 Click(Ev.event_MCI_InsertModeClicked, Ev.event_MCI_InsertModeReleased);
                 Click(Ev.event_MCI_Auxiliary1Indent_LeftPressed, Ev.event_MCI_Auxiliary1IndentReleased);
-                Assert.Equal(new[] { "F1", "F2", "F3", "F4", "Ins", "InsUp", "Eol", "EolUp" }, raised);
+                Press(Ev.event_MCI_PlayButtonClicked);
+                Assert.Equal(new[] { "F1", "F2", "F3", "F4", "Ins", "InsUp", "Eol", "EolUp", "Play" }, raised);
             }
             finally
             {
@@ -229,6 +235,7 @@ namespace Peripherals.Tests
                 PeripheralControl.OnInsert_Released -= handlers["InsUp"];
                 PeripheralControl.OnEol_Pressed -= handlers["Eol"];
                 PeripheralControl.OnEol_Released -= handlers["EolUp"];
+                PeripheralControl.OnPlay_Pressed -= handlers["Play"];
             }
         }
 
